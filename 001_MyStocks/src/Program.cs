@@ -1,0 +1,17 @@
+using System;
+using System.Windows.Forms;
+
+namespace MyStocks;
+
+static class Program
+{
+    /// <summary>
+    /// The main entry point for the application.
+    /// </summary>
+    [MTAThread]
+    static void Main()
+    {
+        // The form runs on an MTA thread, as the attribute above declares.
+        Application.Run(new MyStocks());
+    }
+}
