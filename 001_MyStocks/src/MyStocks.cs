@@ -180,6 +180,7 @@ public class MyStocks : Form
         textStocks.Name = "textStocks";
         textStocks.Size = new Size(80, 21);
         textStocks.TabIndex = 0;
+        textStocks.GotFocus += new EventHandler(textStocks_GotFocus);
 
         // tabSummary
         tabSummary.BackColor = SystemColors.Control;
