@@ -711,7 +711,8 @@ public class MyStocks : Form
 
         // Retrieve the stock charts and display    
         string strCreatedFileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
-        strCreatedFileName = strCreatedFileName + "\\MyStocks.jpg";
+        // Path.Combine, since the file name is also handed to the native image loader.
+        strCreatedFileName = Path.Combine(strCreatedFileName, "MyStocks.jpg");
         // The old image is detached and disposed before the download so the bitmap holding
         // MyStocks.jpg lets go of the file and it can be deleted and rewritten.
         Image oldPicture = pictureBox2.Image;
