@@ -67,7 +67,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 		{
 			// Menu clicks are ignored while data is loading or saving. This stops a second save
 			// from starting in the middle of the first one.
-			if (_formStateManager.CurrentState != FormState.Normal)
+			if (_formStateManager.CurrentState != FormState.Ready)
 			{
 				return;
 			}
@@ -290,7 +290,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 		
 		private void menuItemCancel_Click(System.Object sender, System.EventArgs e)
 		{
-			if (_formStateManager.CurrentState != FormState.Normal)
+			if (_formStateManager.CurrentState != FormState.Ready)
 			{
 				return;
 			}
@@ -417,7 +417,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 		
 		private void menuItemNewClient_Click(object sender, System.EventArgs e)
 		{
-			if (_formStateManager.CurrentState != FormState.Normal)
+			if (_formStateManager.CurrentState != FormState.Ready)
 			{
 				return;
 			}
@@ -440,7 +440,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 		
 		private void menuItemNewJob_Click(object sender, System.EventArgs e)
 		{
-			if (_formStateManager.CurrentState != FormState.Normal)
+			if (_formStateManager.CurrentState != FormState.Ready)
 			{
 				return;
 			}
@@ -482,7 +482,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 		
 		private void menuItemNewExpenseType_Click(object sender, System.EventArgs e)
 		{
-			if (_formStateManager.CurrentState != FormState.Normal)
+			if (_formStateManager.CurrentState != FormState.Ready)
 			{
 				return;
 			}
@@ -508,7 +508,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 		
 		private void menuItemNewExpenseAccount_Click(object sender, System.EventArgs e)
 		{
-			if (_formStateManager.CurrentState != FormState.Normal)
+			if (_formStateManager.CurrentState != FormState.Ready)
 			{
 				return;
 			}
@@ -533,7 +533,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 		
 		private void menuItemNewVendor_Click(object sender, System.EventArgs e)
 		{
-			if (_formStateManager.CurrentState != FormState.Normal)
+			if (_formStateManager.CurrentState != FormState.Ready)
 			{
 				return;
 			}
@@ -558,7 +558,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 		
 		private void menuItemNewPaymentMethod_Click(object sender, System.EventArgs e)
 		{
-			if (_formStateManager.CurrentState != FormState.Normal)
+			if (_formStateManager.CurrentState != FormState.Ready)
 			{
 				return;
 			}
@@ -584,7 +584,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 		private void menuItemRevert_Click(object sender, System.EventArgs e)
 		{
 			
-			if (_formStateManager.CurrentState != FormState.Normal)
+			if (_formStateManager.CurrentState != FormState.Ready)
 			{
 				return;
 			}
@@ -637,7 +637,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 		{
 			// Programmatic repopulation during load, clear or save must not reset the job list, so
 			// those states skip this handler.
-			if (_formStateManager.CurrentState != FormState.Normal)
+			if (_formStateManager.CurrentState != FormState.Ready)
 			{
 				return;
 			}

@@ -113,7 +113,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 		}
 		private void PopulateGrid( ListTypeInfo listTypeInfo )
 		{
-			// Menu handlers ignore clicks unless the state is Normal, so this blocks re-entry
+			// Menu handlers ignore clicks unless the state is Ready, so this blocks re-entry
 			// while the grid rebinds.
 			this._formStateManager.SetState( FormState.LoadingData );
 			try
@@ -155,7 +155,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 
 		private void menuItemClient_Click( object sender, System.EventArgs e )
 		{
-			if( this._formStateManager.CurrentState != FormState.Normal )
+			if( this._formStateManager.CurrentState != FormState.Ready )
 			{
 				return;
 			}
@@ -164,7 +164,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 
 		private void menuItemJob_Click( object sender, System.EventArgs e)
 		{
-			if( this._formStateManager.CurrentState != FormState.Normal )
+			if( this._formStateManager.CurrentState != FormState.Ready )
 			{
 				return;
 			}
@@ -173,7 +173,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 
 		private void menuItemTask_Click( object sender, System.EventArgs e)
 		{
-			if( this._formStateManager.CurrentState != FormState.Normal )
+			if( this._formStateManager.CurrentState != FormState.Ready )
 			{
 				return;
 			}
@@ -182,7 +182,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 
 		private void menuItemExpenseType_Click( object sender, System.EventArgs e)
 		{
-			if( this._formStateManager.CurrentState != FormState.Normal )
+			if( this._formStateManager.CurrentState != FormState.Ready )
 			{
 				return;
 			}
@@ -191,7 +191,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 
 		private void menuItemExpenseAccount_Click( object sender, System.EventArgs e)
 		{
-			if( this._formStateManager.CurrentState != FormState.Normal )
+			if( this._formStateManager.CurrentState != FormState.Ready )
 			{
 				return;
 			}
@@ -200,7 +200,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 
 		private void menuItemVendor_Click( object sender, System.EventArgs e)
 		{
-			if( this._formStateManager.CurrentState != FormState.Normal )
+			if( this._formStateManager.CurrentState != FormState.Ready )
 			{
 				return;
 			}
@@ -209,7 +209,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 
 		private void menuItemPaymentMethod_Click( object sender, System.EventArgs e)
 		{
-			if( this._formStateManager.CurrentState != FormState.Normal )
+			if( this._formStateManager.CurrentState != FormState.Ready )
 			{
 				return;
 			}
@@ -218,7 +218,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 
 		private void menuItemEdit_Click(object sender, System.EventArgs e)
 		{
-			if( this._formStateManager.CurrentState != FormState.Normal )
+			if( this._formStateManager.CurrentState != FormState.Ready )
 			{
 				return;
 			}
@@ -259,7 +259,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 		/// </summary>
 		private void menuItemAddNew_Click( object sender, System.EventArgs e )
 		{
-			if( this._formStateManager.CurrentState != FormState.Normal )
+			if( this._formStateManager.CurrentState != FormState.Ready )
 			{
 				return;
 			}
@@ -332,7 +332,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 
 		private void menuItemDone_Click(object sender, System.EventArgs e)
 		{
-			if( this._formStateManager.CurrentState != FormState.Normal )
+			if( this._formStateManager.CurrentState != FormState.Ready )
 			{
 				return;
 			}

@@ -415,7 +415,7 @@ namespace TELRIVIA.TimeExpense.Mobile
                             Program.PromptForText("New Client", strPromptText);
                         if (strNewClientName == null)
                             return;
-                        iThisClientId = Program.TimeExpenseData.SaveNewClient(strNewClientName);
+                        iThisClientId = Program.SimpleEntityManager.SaveNew(Program.TimeExpenseData.Client, strNewClientName);
                         iClientId = iThisClientId.Value;
                     }
                     Program.PopulateClientCombo(cboClient, iClientId);
@@ -460,7 +460,7 @@ namespace TELRIVIA.TimeExpense.Mobile
                     string strNewEntityName = Program.PromptForText("New Task", "Enter name for new task.");
                     if (strNewEntityName == null)
                         return;
-                    iTaskId = Program.TimeExpenseData.SaveNewTask(strNewEntityName);
+                    iTaskId = Program.SimpleEntityManager.SaveNew(Program.TimeExpenseData.Task, strNewEntityName);
                 }
                 Program.PopulateCombo(cboTask, Program.TimeExpenseData.Task, "TaskName", "TaskId", true, true, iTaskId);
             }

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using TELRIVIA.TimeExpense.Mobile.Data;
 using System.Runtime.InteropServices;
 using System.IO;
-using TELRIVIA.TimeExpense.Mobile.Entity;
 using Microsoft.Win32;
 using Microsoft.WindowsCE.Forms;
 
@@ -40,7 +39,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 		[DllImport("coredll.dll")]
 		static extern int GetFocus();
 
-		[DllImport("coredll.dll")]
+		[DllImport("coredll.dll", CharSet = CharSet.Unicode)]
 		static extern bool SHGetSpecialFolderPath(int hwndOwner,string lpszPath,CSIDL nFolder, bool fCreate);
 
 		#endregion
