@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using TELRIVIA.TimeExpense.Mobile;
 using TELRIVIA.TimeExpense.Mobile.Data;
@@ -45,6 +46,23 @@ internal static class App
         ((FormInput)form).InputText = text;
         Ui.Click(form, "menuItemDone_Click");
     };
+
+    /// <summary>Answers FormSelectDay with the day, through its Done.</summary>
+    public static Action<Form> SelectDay(DateTime day) => form =>
+    {
+        ((FormSelectDay)form).SelectedDay = day;
+        Ui.Click(form, "menuItemDone_Click");
+    };
+
+    /// <summary>The grid's rows, in the display columns named.</summary>
+    public static string[][] Rows(Form form, string grid, params string[] columns) =>
+        ((System.Data.DataTable)Ui.Get<DataGrid>(form, grid).DataSource).Rows.Cast<System.Data.DataRow>()
+            .Select(row => columns.Select(c => row[c].ToString()).ToArray()).ToArray();
+
+    /// <summary>Sets a combo box of the form to the value (-1: "(New)").</summary>
+    public static void Choose(Form form, string combo, int value) => Ui.Get<ComboBox>(form, combo).SelectedValue = value;
+
+    public static void Type(Form form, string textBox, string text) => Ui.Get<TextBox>(form, textBox).Text = text;
 
     /// <summary>Raises a menu item's Click, as a tap on it does.</summary>
     public static void Tap(Form form, string menuItem) => Ui.Get<MenuItem>(form, menuItem).PerformClick();

@@ -67,9 +67,11 @@ internal sealed class Dialogs : IDisposable
 {
     private readonly Queue<Action<Form>> _answers;
     private readonly HashSet<Form> _busy = new();
+    private readonly HashSet<Form> _watched = new();
     private readonly System.Windows.Forms.Timer _timer = new() { Interval = 40 };
     public readonly List<string> Messages = new();
     public int Unanswered;
+    private ExceptionDispatchInfo _error;
 
     public Dialogs(params Action<Form>[] answers)
     {
@@ -83,20 +85,31 @@ internal sealed class Dialogs : IDisposable
 
     private void Answer()
     {
-        var form = Application.OpenForms.Cast<Form>()
-            .LastOrDefault(f => f.Visible && f.Modal && f.DialogResult == DialogResult.None && !_busy.Contains(f));
+        var form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal && !_busy.Contains(f));
         if (form == null) return;
         if (form.GetType().Name == "MessageBoxForm")
             Messages.Add(form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form).ToString());
         if (_answers.Count == 0) { Unanswered++; form.DialogResult = DialogResult.Cancel; return; }
+        // Posted rather than run here: the timer does not tick again until this returns, and the
+        // answer may open a dialog of its own. A dialog that the answer leaves open (its result
+        // still None, as ShowDialog leaves it on .NET) is answered again by the next answer.
+        Action<Form> answer = _answers.Dequeue();
         _busy.Add(form);
-        try { _answers.Dequeue()(form); }
-        finally { _busy.Remove(form); }
+        form.DialogResult = DialogResult.None;
+        form.BeginInvoke((Action)(() =>
+        {
+            try { answer(form); }
+            catch (Exception e) { _error ??= ExceptionDispatchInfo.Capture(e); }
+            finally { if (form.DialogResult == DialogResult.None) _busy.Remove(form); }
+        }));
+        if (!_watched.Add(form)) return;
+        form.VisibleChanged += (s, e) => { if (!form.Visible) _busy.Remove(form); };
     }
 
     public void Dispose()
     {
         _timer.Dispose();
+        _error?.Throw();
         Assert.Equal(0, Unanswered);
         Assert.Empty(_answers);
     }

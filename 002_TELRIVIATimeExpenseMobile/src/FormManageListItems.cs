@@ -73,6 +73,10 @@ namespace TELRIVIA.TimeExpense.Mobile
 		/// </summary>
 		public static FormManageListItems GetInstance()
 		{
+			if (_frmManageListItems == null)
+			{
+				_frmManageListItems = new FormManageListItems();
+			}
 			_frmManageListItems.Clear();
 			return _frmManageListItems;
 		}

@@ -416,8 +416,8 @@ namespace TELRIVIA.TimeExpense.Mobile
                         if (strNewClientName == null)
                             return;
                         iThisClientId = Program.SimpleEntityManager.SaveNew(Program.TimeExpenseData.Client, strNewClientName);
-                        iClientId = iThisClientId.Value;
                     }
+                    iClientId = iThisClientId.Value;
                     Program.PopulateClientCombo(cboClient, iClientId);
                 }
                     // now prompt for new job
