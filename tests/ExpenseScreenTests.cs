@@ -94,7 +94,7 @@ public class ExpenseScreenTests
         Assert.Contains("hotel", File.ReadAllText(App.DataFile));
 
         string afterRevert = null;
-        Ui.Get<DataGrid>(listing, "dgExpenseListing").CurrentRowIndex = 1;
+        App.SelectRow(listing, "dgExpenseListing", 1);
         using (new Dialogs(entry =>
         {
             App.Type(entry, "txtTotalCents", "99");

@@ -59,6 +59,13 @@ internal static class App
         ((System.Data.DataTable)Ui.Get<DataGrid>(form, grid).DataSource).Rows.Cast<System.Data.DataRow>()
             .Select(row => columns.Select(c => row[c].ToString()).ToArray()).ToArray();
 
+    /// <summary>Selects the grid's row, as a tap on it does: the row its binding is current on.</summary>
+    public static void SelectRow(Form form, string grid, int index)
+    {
+        DataGrid dataGrid = Ui.Get<DataGrid>(form, grid);
+        dataGrid.BindingContext[dataGrid.DataSource].Position = index;
+    }
+
     /// <summary>Sets a combo box of the form to the value (-1: "(New)").</summary>
     public static void Choose(Form form, string combo, int value) => Ui.Get<ComboBox>(form, combo).SelectedValue = value;
 

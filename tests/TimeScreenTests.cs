@@ -89,7 +89,7 @@ public class TimeScreenTests
         Assert.Equal(Day, App.Data.Time.FindByTimeId(2).Date);
         Assert.Contains("review", File.ReadAllText(App.DataFile));
 
-        Ui.Get<DataGrid>(listing, "dgTimeListing").CurrentRowIndex = 1;
+        App.SelectRow(listing, "dgTimeListing", 1);
         using (new Dialogs(entry =>
         {
             App.Type(entry, "txtMinutes", "40");

@@ -266,7 +266,8 @@ namespace TELRIVIA.TimeExpense.Mobile
 				_jobRow.Deleted = false;
 				_jobRow.EndEdit();
 
-				if (bNewJob)
+				// A revived job is already in the table.
+				if (bNewJob && _jobRow.RowState == DataRowState.Detached)
 				{
 					Program.TimeExpenseData.Job.AddJobRow(_jobRow); 
 				}

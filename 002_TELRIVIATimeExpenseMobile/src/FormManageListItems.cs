@@ -129,6 +129,8 @@ namespace TELRIVIA.TimeExpense.Mobile
 				// Soft-deleted rows stay in the table. This filter is what hides them.
 				dataView.RowFilter = "deleted=false";
 				dataView.Sort = listTypeInfo.NameColumn + " asc";
+				// Items are added through Add New only: the grid must not append blank rows of its own.
+				dataView.AllowNew = false;
 				this.dgListItems.DataSource = dataView;
 				// The style applies only when MappingName equals the bound table's name. The
 				// column's MappingName must equal the name column.
@@ -140,7 +142,11 @@ namespace TELRIVIA.TimeExpense.Mobile
 				this.menuItemAddNew.Enabled = true;
 				this.menuItemEdit.Enabled = true;
 				this.menuItemDelete.Enabled = true;
-				this.dgListItems.CurrentRowIndex = 0;
+				// An empty list has no first row to select.
+				if (dataView.Count > 0)
+				{
+					this.dgListItems.CurrentRowIndex = 0;
+				}
 				this.dgListItems.Focus();
 				// Set last, so a load that throws leaves the previous list type recorded.
 				_ltiCurrentlyDisplayed = listTypeInfo;
