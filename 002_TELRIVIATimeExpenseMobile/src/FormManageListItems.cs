@@ -131,12 +131,15 @@ namespace TELRIVIA.TimeExpense.Mobile
 				dataView.Sort = listTypeInfo.NameColumn + " asc";
 				// Items are added through Add New only: the grid must not append blank rows of its own.
 				dataView.AllowNew = false;
-				this.dgListItems.DataSource = dataView;
 				// The style applies only when MappingName equals the bound table's name. The
-				// column's MappingName must equal the name column.
+				// column's MappingName must equal the name column. It is set before binding, which
+				// picks the style.
 				this.dgListItems.TableStyles[0].MappingName = listTypeInfo.TableName;
 				this.dgListItems.TableStyles[0].GridColumnStyles[0].HeaderText = listTypeInfo.DisplayName;
 				this.dgListItems.TableStyles[0].GridColumnStyles[0].MappingName = listTypeInfo.NameColumn;
+				// Bound afresh, so that the grid shows the items that were added, renamed or deleted.
+				this.dgListItems.DataSource = null;
+				this.dgListItems.DataSource = dataView;
 				this.dgListItems.Visible = true;
 				this.lblInstructions.Visible = false;
 				this.menuItemAddNew.Enabled = true;
@@ -253,6 +256,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 					frmJob.LoadData( (int)dataRow["JobId"] );
 					frmJob.ShowDialog();
 				}
+				this.PopulateGrid( _ltiCurrentlyDisplayed );
 			}
 			catch
 			{
@@ -286,6 +290,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 					frmJob.ClearForNewEntry();
 					frmJob.ShowDialog();
 				}
+				this.PopulateGrid( _ltiCurrentlyDisplayed );
 			}
 			catch
 			{
@@ -374,6 +379,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 				// The setting may turn off the prompt, so without it the delete happens at once.
 				dataRow["Deleted"] = true;
 				Program.SaveData();
+				this.PopulateGrid( _ltiCurrentlyDisplayed );
 			}
 			catch
 			{
