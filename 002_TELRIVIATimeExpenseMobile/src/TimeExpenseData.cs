@@ -106,11 +106,6 @@ namespace TELRIVIA.TimeExpense.Mobile.Data
 		#region Lookup lists: <Table>Id, <Table>Name (unique), Deleted
 		public class SimpleEntityDataTable : DataTable
 		{
-			// Used by Clone, which copies the columns itself.
-			protected SimpleEntityDataTable()
-			{
-			}
-
 			public SimpleEntityDataTable(string sTableName) : base(sTableName)
 			{
 				AddColumn(this, sTableName + "Id", typeof(int), null);
@@ -126,7 +121,6 @@ namespace TELRIVIA.TimeExpense.Mobile.Data
 
 		public class ClientDataTable : SimpleEntityDataTable
 		{
-			protected ClientDataTable() { }
 			public ClientDataTable(string sTableName) : base(sTableName) { }
 			public ClientRow FindByClientId(int iClientId) { return (ClientRow)FindById(iClientId); }
 			protected override Type GetRowType() { return typeof(ClientRow); }
@@ -141,7 +135,6 @@ namespace TELRIVIA.TimeExpense.Mobile.Data
 
 		public class TaskDataTable : SimpleEntityDataTable
 		{
-			protected TaskDataTable() { }
 			public TaskDataTable(string sTableName) : base(sTableName) { }
 			public TaskRow FindByTaskId(int iTaskId) { return (TaskRow)FindById(iTaskId); }
 			protected override Type GetRowType() { return typeof(TaskRow); }
@@ -156,7 +149,6 @@ namespace TELRIVIA.TimeExpense.Mobile.Data
 
 		public class ExpenseTypeDataTable : SimpleEntityDataTable
 		{
-			protected ExpenseTypeDataTable() { }
 			public ExpenseTypeDataTable(string sTableName) : base(sTableName) { }
 			public ExpenseTypeRow FindByExpenseTypeId(int iExpenseTypeId) { return (ExpenseTypeRow)FindById(iExpenseTypeId); }
 			protected override Type GetRowType() { return typeof(ExpenseTypeRow); }
@@ -173,6 +165,7 @@ namespace TELRIVIA.TimeExpense.Mobile.Data
 		#region Job: JobId, ClientId, JobName (unique within its client), Deleted
 		public class JobDataTable : DataTable
 		{
+			// Used by Clone, which copies the columns itself.
 			protected JobDataTable()
 			{
 			}
@@ -223,6 +216,7 @@ namespace TELRIVIA.TimeExpense.Mobile.Data
 		#region Time: TimeId, Date, ClientId, JobId, TaskId, Minutes, Notes
 		public class TimeDataTable : DataTable
 		{
+			// Used by Clone, which copies the columns itself.
 			protected TimeDataTable()
 			{
 			}
@@ -261,6 +255,7 @@ namespace TELRIVIA.TimeExpense.Mobile.Data
 		#region Expense: ExpenseId, Date, ClientId, JobId, ExpenseTypeId, ExpenseAccountId, Total and Billable (whole cents), VendorId, PaymentMethodId, HaveReceipt, Notes
 		public class ExpenseDataTable : DataTable
 		{
+			// Used by Clone, which copies the columns itself.
 			protected ExpenseDataTable()
 			{
 			}
