@@ -11,14 +11,7 @@ public class ExpenseScreenTests
 {
     private static readonly DateTime Day = new DateTime(2026, 3, 2);
 
-    private static FormExpenseListing OpenListing(FormStartUp home)
-    {
-        App.Tap(home, "menuItemExpenses");
-        FormExpenseListing listing = FormExpenseListing.GetInstance();
-        using (new Dialogs(App.SelectDay(Day)))
-            App.Tap(listing, "menuItemChangeDay");
-        return listing;
-    }
+    private static FormExpenseListing OpenListing(FormStartUp home) => App.OpenOnDay(home, "menuItemExpenses", FormExpenseListing.GetInstance, Day);
 
     private static string[][] Rows(Form listing) => App.Rows(listing, "dgExpenseListing", "Client", "Job", "ExpenseType", "TotalDollars");
 

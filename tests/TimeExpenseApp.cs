@@ -54,6 +54,16 @@ internal static class App
         Ui.Click(form, "menuItemDone_Click");
     };
 
+    /// <summary>Opens a listing from the home form's menu item, then moves it to the day through Change Day.</summary>
+    public static T OpenOnDay<T>(Form home, string menuItem, Func<T> getInstance, DateTime day) where T : Form
+    {
+        Tap(home, menuItem);
+        T listing = getInstance();
+        using (new Dialogs(SelectDay(day)))
+            Tap(listing, "menuItemChangeDay");
+        return listing;
+    }
+
     /// <summary>The grid's rows, in the display columns named.</summary>
     public static string[][] Rows(Form form, string grid, params string[] columns) =>
         ((System.Data.DataTable)Ui.Get<DataGrid>(form, grid).DataSource).Rows.Cast<System.Data.DataRow>()

@@ -11,15 +11,7 @@ public class TimeScreenTests
 {
     private static readonly DateTime Day = new DateTime(2026, 3, 2);
 
-    /// <summary>Starts on the sample data and opens the time listing from home, on Day.</summary>
-    private static FormTimeListing OpenListing(FormStartUp home)
-    {
-        App.Tap(home, "menuItemTime");
-        FormTimeListing listing = FormTimeListing.GetInstance();
-        using (new Dialogs(App.SelectDay(Day)))
-            App.Tap(listing, "menuItemChangeDay");
-        return listing;
-    }
+    private static FormTimeListing OpenListing(FormStartUp home) => App.OpenOnDay(home, "menuItemTime", FormTimeListing.GetInstance, Day);
 
     private static string[][] Rows(Form listing) => App.Rows(listing, "dgTimeListing", "Client", "Job", "Task", "Time");
 
