@@ -145,4 +145,20 @@ public class MyStocksTests : IClassFixture<QuoteServerFixture>
             Assert.True(File.Exists(Path.Combine(ExeFolder, file)));
         }
     });
+
+    [Fact]
+    public void A_chart_that_cannot_be_had_is_reported_and_not_opened() => Ui.Run(() =>
+    {
+        using var form = Open("XYZ");
+        Ui.Click(form, "menuItemGo_Click");
+
+        using (var dialogs = new Dialogs(Dialogs.Ok))
+        {
+            Ui.Get<ListBox>(form, "listBox").SelectedIndex = 0;
+            Assert.Equal(new[] { "Unable to access the internet." }, dialogs.Messages);
+        }
+        Assert.Null(Ui.Get<PictureBox>(form, "pictureBox2").Image);
+        // Takes the quit that Application.Exit posted, as the ended program would.
+        Application.DoEvents();
+    });
 }

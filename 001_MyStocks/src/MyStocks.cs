@@ -377,6 +377,11 @@ public class MyStocks : Form
             MessageBox.Show("Unable to access the internet.", "MyStocks", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
             Application.Exit();
         }
+        finally
+        {
+            if (FS != null) FS.Close();
+            if (Response != null) Response.Close();
+        }
     }
 
     public string GetWebServiceData(string URL)
@@ -441,6 +446,11 @@ public class MyStocks : Form
         {
             MessageBox.Show("Unable to access the Internet.", "MyStocks", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
             Application.Exit();
+        }
+        finally
+        {
+            if (BWriter != null) BWriter.Close();
+            if (Response != null) Response.Close();
         }
         // Return the string containing the data from the web server
         return strResults;
@@ -690,6 +700,9 @@ public class MyStocks : Form
     //---------------------------------------------------------------
     private void listBox_SelectedIndexChanged(object sender, EventArgs e)
     {
+        // Clearing the summary for a new Go leaves nothing selected.
+        if (listBox.SelectedItem == null) return;
+
         Cursor.Current = Cursors.WaitCursor;
 
         // Retrieve the symbol
@@ -719,6 +732,7 @@ public class MyStocks : Form
         pictureBox2.Image = null;
         if (oldPicture != null) oldPicture.Dispose();
         GetStockGraph("http://ichart.yahoo.com/t?s=" + sSymbol, strCreatedFileName);
+        if (!File.Exists(strCreatedFileName)) return;
         // The Bitmap keeps the file open while it is in use, which is why the next selection
         // disposes it before downloading again.
         Bitmap bitmapPicture = new Bitmap(strCreatedFileName);
@@ -731,6 +745,7 @@ public class MyStocks : Form
         pictureBox3.Image = null;
         if (oldPicturew != null) oldPicturew.Dispose();
         GetStockGraph("http://ichart.yahoo.com/v?s=" + sSymbol, strCreatedFileName);
+        if (!File.Exists(strCreatedFileName)) return;
         Bitmap bitmapPicturew = new Bitmap(strCreatedFileName);
         pictureBox3.Image = (Image)bitmapPicturew;
         pictureBox3.Refresh();
