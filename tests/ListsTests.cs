@@ -97,7 +97,7 @@ public class ListsTests
                 jobs = Names(lists);
                 Ui.Click(lists, "menuItemDone_Click");
             },
-            Job(1, "Audit"),
+            Job(1, "Website"), Dialogs.Ok, Job(1, "Audit"),
             Job(-1, "Launch"), App.Input("Globex"),
             Job(1, "Old"),
             job => Job(2, ((FormJob)job).JobName + " 2")(job)))

@@ -24,16 +24,13 @@ public class SettingsAndRulesTests
     public void Done_saves_the_settings_file_and_a_purge_default_must_be_numeric() => Ui.Run(() =>
     {
         FormStartUp home = App.Start();
-        using (var dialogs = new Dialogs(Settings(0, "3O", false), Dialogs.Ok))
+        // The dialog stays open after the warning, until the threshold is put right.
+        using (var dialogs = new Dialogs(Settings(0, "3O", false), Dialogs.Ok, Settings(0, "30", false)))
         {
             App.Tap(home, "menuItemSettings");
             Assert.Equal(new[] { "Purge threshold must be numeric" }, dialogs.Messages);
         }
-        Assert.Equal((DataFileLocation.ApplicationData, 90, false), (ReadBack().DataFileLocation, ReadBack().PurgeThreshold, ReadBack().ConfirmDeletes));
-
-        using (new Dialogs(Settings(0, "30", true)))
-            App.Tap(home, "menuItemSettings");
-        Assert.Equal((DataFileLocation.ApplicationData, 30, true), (ReadBack().DataFileLocation, ReadBack().PurgeThreshold, ReadBack().ConfirmDeletes));
+        Assert.Equal((DataFileLocation.ApplicationData, 30, false), (ReadBack().DataFileLocation, ReadBack().PurgeThreshold, ReadBack().ConfirmDeletes));
     });
 
     [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Data;
+using System.Windows.Forms;
 using TELRIVIA.TimeExpense.Mobile;
 using TELRIVIA.TimeExpense.Mobile.Data;
 using Xunit;
@@ -24,10 +25,12 @@ public class TimeExpenseStartTests
     });
 
     [Fact]
-    public void An_unreadable_data_file_is_reported_and_OK_goes_on_with_a_blank_one() => Ui.Run(() =>
+    public void An_unreadable_data_file_is_reported_OK_goes_on_with_a_blank_one_and_Cancel_leaves_the_file() => Ui.Run(() =>
     {
         App.Start(App.Sample(DateTime.Today));
-        File.WriteAllText(App.DataFile, "not xml");
+        string xml = File.ReadAllText(App.DataFile);
+        // Cut short before the time entries, so the read fails partway.
+        File.WriteAllText(App.DataFile, xml.Substring(0, xml.IndexOf("<Time>")));
         using (var dialogs = new Dialogs(Dialogs.Ok, Dialogs.Ok))
         {
             Assert.True(Program.LoadData());
@@ -35,6 +38,31 @@ public class TimeExpenseStartTests
             Assert.Equal("Continue with a blank database?", dialogs.Messages[1]);
         }
         Assert.Empty(App.Data.Client.Rows);
+        App.Data.Client.Rows.Add(null, "Acme");
+        Assert.Throws<ConstraintException>(() => App.Data.Client.Rows.Add(null, "Acme"));
+
+        File.WriteAllText(App.DataFile, "not xml");
+        using (new Dialogs(Dialogs.Ok, Dialogs.Cancel))
+            Assert.False(Program.LoadData());
+        Assert.Equal("not xml", File.ReadAllText(App.DataFile));
+        // Takes the quit that Application.Exit posted, as the ended program would.
+        Application.DoEvents();
+    });
+
+    [Fact]
+    public void A_missing_storage_card_and_Cancel_end_the_start() => Ui.Run(() =>
+    {
+        FormStartUp home = App.Start(App.Sample(DateTime.Today));
+        Program.Settings.DataFileLocation = DataFileLocation.StorageCard;
+        using (var dialogs = new Dialogs(Dialogs.Cancel))
+        {
+            Ui.Call(typeof(Program), "Main");
+            Assert.StartsWith("Application is configured to store data on storage card but none is present.", dialogs.Messages[0]);
+        }
+        Assert.True(home.IsDisposed);
+        // Takes the quits that LoadData and Main posted, one each.
+        Application.DoEvents();
+        Application.DoEvents();
     });
 
     [Fact]

@@ -233,7 +233,8 @@ namespace TELRIVIA.TimeExpense.Mobile
 
 					clientId = iNewClientId.Value;
 				}
-				bool bNewJob = (null == _jobRow);
+				// A row that a failed Done left detached is still a new job.
+				bool bNewJob = (null == _jobRow || _jobRow.RowState == DataRowState.Detached);
 				string sJobName = txtJobName.Text.Trim();
 
 				// A new job whose client and name match a deleted job revives that row instead of

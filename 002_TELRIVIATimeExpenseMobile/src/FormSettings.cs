@@ -80,7 +80,8 @@ namespace TELRIVIA.TimeExpense.Mobile
 					this.DialogResult = DialogResult.OK;
 				
 				}
-				else
+				// A purge threshold that is not numeric keeps the dialog open for correction.
+				else if( StringManipulation.IsNumeric(txtPurgeThreshold.Text) )
 				{
 					this.DialogResult = DialogResult.Cancel;
 
@@ -99,8 +100,8 @@ namespace TELRIVIA.TimeExpense.Mobile
 		}
 
 		/// <summary>
-		/// Returns false when the user cancels the storage card prompt or the file-found dialog.
-		/// Otherwise it returns the result of Settings.Save.
+		/// Returns false when the purge threshold is not numeric or the user cancels the storage
+		/// card prompt or the file-found dialog. Otherwise it returns the result of Settings.Save.
 		/// </summary>
 		private bool SaveSettings()
 		{
@@ -110,6 +111,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 			{
 				Program.DisplayWarningDialog("Purge threshold must be numeric");
 				txtPurgeThreshold.Focus();
+				return false;
 
 			}
 			else

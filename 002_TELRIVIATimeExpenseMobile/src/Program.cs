@@ -59,6 +59,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 			if (!LoadData())
 			{
 				Application.Exit();
+				return;
 			}
             frmStartUp.Enabled = true;
 			Application.Run(frmStartUp);
@@ -164,6 +165,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 						else
 						{
 							Application.Exit();
+							return false;
 						}
 					}
 					// A missing file is not an error: the data set stays empty and the load still
@@ -177,12 +179,16 @@ namespace TELRIVIA.TimeExpense.Mobile
 				catch (Exception ex)
 				{
 					DisplayErrorDialog("Error loading data: "+ex.Message);
+					// What was read before the failure is dropped, so the data set is blank, with its
+					// constraints on.
+					_dsTimeExpenseData.Dispose();
+					_dsTimeExpenseData = new TimeExpenseData();
 					// Returns true only on OK, which keeps the blank data set; Cancel ends the
-					// application.
+					// application without writing it over the file.
 					DialogResult result = DisplayOkCancelDialog("Continue?","Continue with a blank database?");
 					if (result == DialogResult.Cancel)
 					{
-						End();
+						Application.Exit();
 					}
 					return result == DialogResult.OK;
 				}
@@ -270,7 +276,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 			try
 			{
 				MessageBox.Show(sWarningMessage, "Warning", 
-					MessageBoxButtons.OK, MessageBoxIcon.Error,MessageBoxDefaultButton.Button1);
+					MessageBoxButtons.OK, MessageBoxIcon.Warning,MessageBoxDefaultButton.Button1);
 			}
 			finally
 			{
