@@ -16,7 +16,7 @@ namespace TELRIVIA.TimeExpense.Mobile {
 
         private System.Windows.Forms.MainMenu MenuExpenseListing;
         private System.Windows.Forms.MenuItem menuItemNew;
-        private System.Windows.Forms.MenuItem menuItem2;
+        private System.Windows.Forms.MenuItem menuItemMenu;
         private System.Windows.Forms.MenuItem menuItemEdit;
         private System.Windows.Forms.MenuItem menuItemDelete;
         private System.Windows.Forms.MenuItem menuItemSeparator1;
@@ -241,10 +241,10 @@ namespace TELRIVIA.TimeExpense.Mobile {
                 // The question names only the day, not the entry. It comes before the selection is
                 // read.
                 if (Program.Settings.ConfirmDeletes) {
-                    string cation = "Delete Expense Entry";
+                    string caption = "Delete Expense Entry";
                         string message = "Are you sure you want to delete this expense entry for "
                             + _dtDayDisplayed.ToShortDateString() + "?";
-                    DialogResult dlgResult = Program.DisplayOkCancelDialog(cation, message);
+                    DialogResult dlgResult = Program.DisplayOkCancelDialog(caption, message);
                     if (dlgResult == DialogResult.Cancel)
                         return;
                 }
@@ -298,7 +298,7 @@ namespace TELRIVIA.TimeExpense.Mobile {
 		private void InitializeComponent() {
             this.MenuExpenseListing = new System.Windows.Forms.MainMenu();
             this.menuItemNew = new System.Windows.Forms.MenuItem();
-            this.menuItem2 = new System.Windows.Forms.MenuItem();
+            this.menuItemMenu = new System.Windows.Forms.MenuItem();
             this.menuItemEdit = new System.Windows.Forms.MenuItem();
             this.menuItemDelete = new System.Windows.Forms.MenuItem();
             this.menuItemSeparator1 = new System.Windows.Forms.MenuItem();
@@ -322,7 +322,7 @@ namespace TELRIVIA.TimeExpense.Mobile {
             // MenuExpenseListing
             // 
             this.MenuExpenseListing.MenuItems.Add(this.menuItemNew);
-            this.MenuExpenseListing.MenuItems.Add(this.menuItem2);
+            this.MenuExpenseListing.MenuItems.Add(this.menuItemMenu);
 
             // 
             // menuItemNew
@@ -331,20 +331,20 @@ namespace TELRIVIA.TimeExpense.Mobile {
             this.menuItemNew.Click += new System.EventHandler(this.menuItemNew_Click);
 
             // 
-            // menuItem2
+            // menuItemMenu
             // 
-            this.menuItem2.MenuItems.Add(this.menuItemEdit);
-            this.menuItem2.MenuItems.Add(this.menuItemDelete);
-            this.menuItem2.MenuItems.Add(this.menuItemSeparator1);
-            this.menuItem2.MenuItems.Add(this.menuItemTime);
-            this.menuItem2.MenuItems.Add(this.menuItemSeparator2);
-            this.menuItem2.MenuItems.Add(this.menuItemPreviousDay);
-            this.menuItem2.MenuItems.Add(this.menuItemNextDay);
-            this.menuItem2.MenuItems.Add(this.menuItemToday);
-            this.menuItem2.MenuItems.Add(this.menuItemChangeDay);
-            this.menuItem2.MenuItems.Add(this.menuItemSeparator3);
-            this.menuItem2.MenuItems.Add(this.menuItemMainMenu);
-            this.menuItem2.Text = "Menu";
+            this.menuItemMenu.MenuItems.Add(this.menuItemEdit);
+            this.menuItemMenu.MenuItems.Add(this.menuItemDelete);
+            this.menuItemMenu.MenuItems.Add(this.menuItemSeparator1);
+            this.menuItemMenu.MenuItems.Add(this.menuItemTime);
+            this.menuItemMenu.MenuItems.Add(this.menuItemSeparator2);
+            this.menuItemMenu.MenuItems.Add(this.menuItemPreviousDay);
+            this.menuItemMenu.MenuItems.Add(this.menuItemNextDay);
+            this.menuItemMenu.MenuItems.Add(this.menuItemToday);
+            this.menuItemMenu.MenuItems.Add(this.menuItemChangeDay);
+            this.menuItemMenu.MenuItems.Add(this.menuItemSeparator3);
+            this.menuItemMenu.MenuItems.Add(this.menuItemMainMenu);
+            this.menuItemMenu.Text = "Menu";
             
             // 
             // menuItemEdit

@@ -22,7 +22,7 @@ namespace TELRIVIA.TimeExpense.Mobile
         private const UInt32 EM_SETINPUTMODE = 0x00DE;
         private const UInt32 EIM_NUMBERS = 0x0002;
 
-		#region Private fileds
+		#region Private fields
 		private static TimeExpenseData _dsTimeExpenseData = null;
 
 		private static FormManager _formManager = new FormManager();

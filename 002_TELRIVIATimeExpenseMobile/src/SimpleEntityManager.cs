@@ -101,7 +101,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 		/// then validates the new name, and saves it if it's okay.
 		/// </summary>
 		private int? PromptForAndSaveSimpleEntity(DataTable dataTable,  int? iRowId, 
-			string sTitle,  string sIntructions, string sEditText)
+			string sTitle,  string sInstructions, string sEditText)
 		{
 
 			// Each failed save, such as a duplicate name, prompts again with the same starting
@@ -111,7 +111,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 			while (null == iNewRowId)
 			{
 
-				String sName = Program.PromptForText (sTitle,  sIntructions, sEditText);
+				String sName = Program.PromptForText (sTitle,  sInstructions, sEditText);
 
 				if (null == sName)
 				{
