@@ -434,7 +434,7 @@ public class MyStocks : Form
             MemStream.Seek(0, System.IO.SeekOrigin.Begin);
             // The buffer is sized from the stream length, but only iTotalRead bytes are copied and
             // decoded, which equals the number of bytes written in the loop above.
-            byte[] ms = new byte[(long)MemStream.Length];
+            byte[] ms = new byte[MemStream.Length];
             MemStream.Read(ms, 0, iTotalRead);
             // Bytes are decoded as ASCII, so any byte above 127 in the reply becomes '?' in the
             // result.
@@ -533,8 +533,7 @@ public class MyStocks : Form
         // The f= parameter fixes the field order of each CSV line; ParseStockString reads fields
         // by position, so both must change together.
         string sDestination = "http://download.finance.yahoo.com/d/quotes.csv?s=" + sStockList + "&f=sl1d1t1c1ohgvj1pp2wern";
-        string strResults = GetWebServiceData(sDestination);
-        return strResults;
+        return GetWebServiceData(sDestination);
     }
 
     //---------------------------------------------------------------
@@ -692,7 +691,7 @@ public class MyStocks : Form
             if (sStock == data.Symbol)
                 tmpStock = data;
         }
-        return (tmpStock);
+        return tmpStock;
     }
 
     //---------------------------------------------------------------
@@ -736,7 +735,7 @@ public class MyStocks : Form
         // The Bitmap keeps the file open while it is in use, which is why the next selection
         // disposes it before downloading again.
         Bitmap bitmapPicture = new Bitmap(strCreatedFileName);
-        pictureBox2.Image = (Image)bitmapPicture;
+        pictureBox2.Image = bitmapPicture;
         pictureBox2.Refresh();
 
         // The second chart uses its own file, MyStocksw.jpg, in the same folder as the first.
@@ -747,7 +746,7 @@ public class MyStocks : Form
         GetStockGraph("http://ichart.yahoo.com/v?s=" + sSymbol, strCreatedFileName);
         if (!File.Exists(strCreatedFileName)) return;
         Bitmap bitmapPicturew = new Bitmap(strCreatedFileName);
-        pictureBox3.Image = (Image)bitmapPicturew;
+        pictureBox3.Image = bitmapPicturew;
         pictureBox3.Refresh();
 
         Cursor.Current = Cursors.Default;

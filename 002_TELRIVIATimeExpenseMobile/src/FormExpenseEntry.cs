@@ -219,10 +219,10 @@ namespace TELRIVIA.TimeExpense.Mobile
 				
 				
 				// At this point, lets get the dollars and cents entries for Total and Billable (if these fail for some reason things would be really bad anyway!)
-				int iTotalDollars = ((string)txtTotalDollars.Text.Trim()).Length == 0 ? 0 : Int32.Parse(txtTotalDollars.Text);
-				int iTotalCents  = ((string)txtTotalCents.Text.Trim()).Length == 0 ? 0 : Int32.Parse(txtTotalCents.Text);
-				int iBillableDollars  = ((string)txtBillableDollars.Text.Trim()).Length == 0 ? 0 : Int32.Parse(txtBillableDollars.Text);
-				int iBillableCents  = ((string)txtBillableCents.Text.Trim()).Length == 0 ? 0 : Int32.Parse(txtBillableCents.Text);
+				int iTotalDollars = txtTotalDollars.Text.Trim().Length == 0 ? 0 : Int32.Parse(txtTotalDollars.Text);
+				int iTotalCents  = txtTotalCents.Text.Trim().Length == 0 ? 0 : Int32.Parse(txtTotalCents.Text);
+				int iBillableDollars  = txtBillableDollars.Text.Trim().Length == 0 ? 0 : Int32.Parse(txtBillableDollars.Text);
+				int iBillableCents  = txtBillableCents.Text.Trim().Length == 0 ? 0 : Int32.Parse(txtBillableCents.Text);
 		
 		
 				//' Have everything we need... Insert/Update the data
@@ -344,13 +344,13 @@ namespace TELRIVIA.TimeExpense.Mobile
 				int iCents = iValue % 100;
 				int iDollars = (iValue - iCents) / 100;
 				txtTotalDollars.Text = iDollars.ToString();
-				txtTotalCents.Text = (iCents).ToString("00");
+				txtTotalCents.Text = iCents.ToString("00");
 				
 				iValue = expenseRow.Billable;
 				iCents = iValue % 100;
 				iDollars = (iValue - iCents) / 100;
 				txtBillableDollars.Text = iDollars.ToString();
-				txtBillableCents.Text = (iCents).ToString("00");
+				txtBillableCents.Text = iCents.ToString("00");
 				
 				Program.PopulateCombo(cboVendor, Program.TimeExpenseData.Vendor, "VendorName", "VendorId", true, true, expenseRow.VendorId);
 				Program.PopulateCombo(cboPaymentMethod, Program.TimeExpenseData.PaymentMethod, "PaymentMethodName", "PaymentMethodId", true, true, expenseRow.PaymentMethodId);
@@ -690,7 +690,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 			_frmExpenseEntryInstance = null;
 			if (disposing)
 			{
-				if ((components != null))
+				if (components != null)
 				{
 					components.Dispose();
 				}

@@ -232,8 +232,7 @@ namespace TELRIVIA.TimeExpense.Mobile {
                 // The grid's current position gives the row behind it, which is a row of the table
                 // bound in PopulateGrid.
                 CurrencyManager cm = (CurrencyManager) dgExpenseListing.BindingContext[dgExpenseListing.DataSource];
-                DataRow dataRow = ((DataRowView) cm.Current).Row;
-                return dataRow;
+                return ((DataRowView) cm.Current).Row;
             }
         }
         private void menuItemDelete_Click(object sender, System.EventArgs e) {

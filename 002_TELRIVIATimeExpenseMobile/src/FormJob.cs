@@ -243,7 +243,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 				if (bNewJob)
 				{
 					//check to see if job exists as deleted, in which case we undelete it.
-					string sFilter = "ClientId={0}".Replace("{0}",clientId.ToString());
+					string sFilter = string.Format("ClientId={0}", clientId);
 
 					sFilter += " and JobName='"+sJobName.Replace("'", "''")+"'";
 					sFilter += " and Deleted=true";

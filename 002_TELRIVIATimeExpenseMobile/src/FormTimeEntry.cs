@@ -153,7 +153,7 @@ namespace TELRIVIA.TimeExpense.Mobile
                 menuItemRevert.Enabled = false;
                 // clear time
                 this.txtHours.Text = "";
-                this.txtMinutes.Text = ""; ;
+                this.txtMinutes.Text = "";
                 // clear notes
                 this.txtNotes.Text = "";
                 // save date

@@ -341,8 +341,7 @@ namespace TELRIVIA.TimeExpense.Mobile
             {
                 BindingManagerBase bindingManager =
                     this.dgTimeListing.BindingContext[this.dgTimeListing.DataSource];
-                DataRow drv = ((DataRowView)bindingManager.Current).Row;
-                return drv;
+                return ((DataRowView)bindingManager.Current).Row;
             }
         }
 

@@ -288,11 +288,10 @@ namespace TELRIVIA.TimeExpense.Mobile
 			CursorManager.SetCursorToDefault();
 			try
 			{
-				DialogResult result = MessageBox.Show(sQuery, 
+				return MessageBox.Show(sQuery, 
 					sQueryTitle, 
 					MessageBoxButtons.OKCancel, MessageBoxIcon.Question, 
 					MessageBoxDefaultButton.Button1);
-				return result;
 			}
 			finally
 			{
@@ -457,8 +456,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 		public static DataRow GetSelectedDataRowFromGrid(DataGrid dataGrid)
 		{
 			BindingManagerBase bindingManager = dataGrid.BindingContext[dataGrid.DataSource];
-			DataRow drSelected=((DataRowView)bindingManager.Current).Row;
-			return drSelected;
+			return ((DataRowView)bindingManager.Current).Row;
 		}
 
 		#region Hibernate, end current data session methods

@@ -192,7 +192,7 @@ namespace TELRIVIA.TimeExpense.Mobile
 			}
 			catch (ConstraintException )
 			{
-				string sMsg ="A {0} with this name already exists".Replace("{0}",sDisplayName.ToLower());
+				string sMsg = string.Format("A {0} with this name already exists", sDisplayName.ToLower());
 				
 				Program.DisplayErrorDialog(sMsg);
 				iNewRowID = null;
